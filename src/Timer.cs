@@ -31,20 +31,8 @@ public class Timer : MonoBehaviour {
 		if (gameObject.activeSelf == true) {
 			t--;
 		}
-		if (t < 60) {
-			// Seconds are not zero-padded, e.g. 65 shows as "1:5". Values of 240 or more would
-			// show past "3:59".
-			txt.text = "0:" + t.ToString ();
-		} else if (t < 120) {
-			tmp = t - 60;
-			txt.text = "1:" + tmp.ToString ();
-		} else if (t < 180) {
-			tmp = t - 120;
-			txt.text = "2:" + tmp.ToString ();
-		} else {
-			tmp = t - 180;
-			txt.text = "3:" + tmp.ToString ();
-		}
+		tmp = t % 60;
+		txt.text = (t / 60).ToString () + ":" + tmp.ToString ("00");
 		// The fail panel is shown once, and the repeating call is cancelled.
 		if (t <= 0) {
 			txt.text = "0 : 0";
