@@ -47,14 +47,19 @@ public static class Player {
 	// "arrowLook" object in each frame, while the controls are on and the car is not frozen.
 	public static void Run (float seconds, bool drive) {
 		for (int frame = 0; frame < Math.Round (seconds / FrameLength); frame++) {
-			GameObject car = GameObject.FindGameObjectWithTag ("Car");
-			GameObject target = GameObject.FindGameObjectWithTag ("arrowLook");
-			if (drive && target && GameObject.Find ("carControls")
-				&& car.GetComponent<Rigidbody> ().constraints != RigidbodyConstraints.FreezePosition) {
-				Vector3 goal = new Vector3 (target.transform.position.x, car.transform.position.y, target.transform.position.z);
-				car.transform.position = Vector3.MoveTowards (car.transform.position, goal, CarSpeed * FrameLength * Time.timeScale);
+			if (drive) {
+				Steer ();
 			}
 			Engine.Frame (FrameLength);
+		}
+	}
+
+	static void Steer () {
+		GameObject car = GameObject.FindGameObjectWithTag ("Car");
+		GameObject target = GameObject.FindGameObjectWithTag ("arrowLook");
+		if (target && GameObject.Find ("carControls") && car.GetComponent<Rigidbody> ().constraints != RigidbodyConstraints.FreezePosition) {
+			Vector3 goal = new Vector3 (target.transform.position.x, car.transform.position.y, target.transform.position.z);
+			car.transform.position = Vector3.MoveTowards (car.transform.position, goal, CarSpeed * FrameLength * Time.timeScale);
 		}
 	}
 
