@@ -136,12 +136,8 @@ namespace UnityEngine {
 		}
 
 		static void Send (string message, BoxCollider a, BoxCollider b) {
-			foreach (MonoBehaviour script in a.gameObject.components.OfType<MonoBehaviour> ().ToList ()) {
-				script.Call (message, b);
-			}
-			foreach (MonoBehaviour script in b.gameObject.components.OfType<MonoBehaviour> ().ToList ()) {
-				script.Call (message, a);
-			}
+			a.gameObject.SendMessage (message, b);
+			b.gameObject.SendMessage (message, a);
 		}
 	}
 }

@@ -58,9 +58,9 @@ namespace UnityEngine {
 
 		public static GameObject FindGameObjectWithTag (string tag) { return Engine.Active ().FirstOrDefault (g => g.tag == tag); }
 
-		public void SendMessage (string methodName) {
+		public void SendMessage (string methodName, object value = null) {
 			foreach (MonoBehaviour script in components.OfType<MonoBehaviour> ().ToList ()) {
-				script.Call (methodName);
+				script.Call (methodName, value);
 			}
 		}
 
