@@ -44,7 +44,8 @@ public static class Player {
 	}
 
 	// Lets that much time pass in frames; when driving, the car first steers toward the active
-	// "arrowLook" object in each frame, while the controls are on and the car is not frozen.
+	// "arrowLook" object in each frame, while the controls are on and the car is neither frozen
+	// nor kinematic, as physics moves no kinematic body.
 	public static void Run (float seconds, bool drive) {
 		for (int frame = 0; frame < Math.Round (seconds / FrameLength); frame++) {
 			if (drive) {
@@ -57,7 +58,7 @@ public static class Player {
 	static void Steer () {
 		GameObject car = GameObject.FindGameObjectWithTag ("Car");
 		GameObject target = GameObject.FindGameObjectWithTag ("arrowLook");
-		if (target && GameObject.Find ("carControls") && car.GetComponent<Rigidbody> ().constraints != RigidbodyConstraints.FreezePosition) {
+		if (target && GameObject.Find ("carControls") && car.GetComponent<Rigidbody> ().constraints != RigidbodyConstraints.FreezePosition && !car.GetComponent<Rigidbody> ().isKinematic) {
 			Vector3 goal = new Vector3 (target.transform.position.x, car.transform.position.y, target.transform.position.z);
 			car.transform.position = Vector3.MoveTowards (car.transform.position, goal, CarSpeed * FrameLength * Time.timeScale);
 		}

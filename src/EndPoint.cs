@@ -122,7 +122,7 @@ public class EndPoint : MonoBehaviour {
 		}
 		carControls.SetActive (true);
 		car.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.None;
-		car.GetComponent<Rigidbody> ().isKinematic = true;
+		car.GetComponent<Rigidbody> ().isKinematic = false;
 		yield return new WaitForSeconds (2f);
 		charctr.SetActive (false);
 		if (last == false) {

@@ -50,7 +50,7 @@ public class Picked : MonoBehaviour {
 		carControls.SetActive (true);
 		// Unfreezes the constraints set in PickCharacter.park.
 		transform.root.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.None;
-		transform.root.GetComponent<Rigidbody> ().isKinematic = true;
+		transform.root.GetComponent<Rigidbody> ().isKinematic = false;
 		GM.timer.SetActive (true);
 		cam1.gameObject.SetActive (true);
 		cam2.gameObject.SetActive (false);

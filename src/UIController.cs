@@ -46,8 +46,10 @@ public class UIController : MonoBehaviour {
 	public void Resume(){
 		PausePanel.SetActive (false);
 		carControls.SetActive (true);
-		sound.SetActive (true);
-		cam.GetComponent<AudioListener> ().enabled = true;
+		if (PlayerPrefs.GetInt("Sound",1) == 1) {
+			sound.SetActive (true);
+			cam.GetComponent<AudioListener> ().enabled = true;
+		}
 		Time.timeScale = 1;
 	}
 

@@ -24,7 +24,7 @@ public class GameTests {
 	static GameObject Find (string name) { return GameObject.Find (name); }
 	static T Script<T> () where T : class { return UnityEngine.Object.FindObjectOfType (typeof (T)) as T; }
 	static GameObject Car { get { return GameObject.FindGameObjectWithTag ("Car"); } }
-	static bool Frozen { get { return Car.GetComponent<Rigidbody> ().constraints == RigidbodyConstraints.FreezePosition; } }
+	static bool Frozen { get { return Car.GetComponent<Rigidbody> ().constraints == RigidbodyConstraints.FreezePosition || Car.GetComponent<Rigidbody> ().isKinematic; } }
 	int Printed (string line) { return Regex.Matches (output.ToString (), "^" + line + "\r?$", RegexOptions.Multiline).Count; }
 
 	static GameManager City (int level, int weather = 0, int scene = 2) {
