@@ -6,7 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class Timer : MonoBehaviour {
 	int t;
-	int tmp;
 	int currentLevel;
 	public Text txt;
 	public GameObject UIController;
@@ -31,8 +30,7 @@ public class Timer : MonoBehaviour {
 		if (gameObject.activeSelf == true) {
 			t--;
 		}
-		tmp = t % 60;
-		txt.text = (t / 60).ToString () + ":" + tmp.ToString ("00");
+		txt.text = (t / 60).ToString () + ":" + (t % 60).ToString ("00");
 		// The fail panel is shown once, and the repeating call is cancelled.
 		if (t <= 0) {
 			txt.text = "0 : 0";
